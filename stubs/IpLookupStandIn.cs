@@ -16,9 +16,9 @@ namespace Stubs
     public static class IpLookupStandIn
     {
         /// <summary>
-        /// 在 url 上开始应答，返回监听器
+        /// 在 url 上开始应答
         /// </summary>
-        public static HttpListener Start(string url)
+        public static void Start(string url)
         {
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(url);
@@ -43,7 +43,6 @@ namespace Stubs
                     context.Response.Close();
                 }
             });
-            return listener;
         }
 
         /// <summary>
