@@ -27,15 +27,7 @@ namespace Stubs
             {
                 while (listener.IsListening)
                 {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = listener.GetContext();
-                    }
-                    catch (HttpListenerException)
-                    {
-                        return;
-                    }
+                    HttpListenerContext context = listener.GetContext();
                     IPAddress ip = context.Request.RemoteEndPoint.Address;
                     byte[] body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(new { ip = ip.ToString(), address = IsLocal(ip) ? "局域网" : "未知" }));
                     context.Response.ContentType = "application/json; charset=utf-8";
