@@ -85,6 +85,7 @@ namespace JDCollectTests
         [Fact]
         public void CardsAndMessage()
         {
+            Assert.Null(new EfCliectMethod().GetMsg());
             JDDataEntities EF = NewEF();
             EF.Card.Add(new Card { cardtype = "月卡", price = 30m });
             EF.Card.Add(new Card { cardtype = "年卡", price = 300.5m });

@@ -38,7 +38,7 @@ namespace JDCollectBBL
             try
             {
                 Account account = new EfCliectDbAccount().Get(EF, -1, strName);
-                if (account != null)
+                if (account != null && account.id > 0)
                 {
                     if (account.pwd.Equals(strPw))
                     {
@@ -115,7 +115,7 @@ namespace JDCollectBBL
             try
             {
                 Account account = new EfCliectDbAccount().Get(EF, -1, strName);
-                if (account != null)
+                if (account != null && account.id > 0)
                 {
                     if (account.pwd.Equals(strPwd))
                     {
@@ -166,7 +166,7 @@ namespace JDCollectBBL
         {
             try
             {
-                return new EfCliectDbMessage().Get(EF).msg;
+                return new EfCliectDbMessage().Get(EF)?.msg;
             }
             catch (Exception ex)
             {
@@ -179,7 +179,7 @@ namespace JDCollectBBL
             try
             {
                 Account acc = new EfCliectDbAccount().Get(EF, -1, strName);
-                return acc.GUID;
+                return acc?.GUID;
             }
             catch (Exception ex)
             {
@@ -194,6 +194,11 @@ namespace JDCollectBBL
                  
                 Account account = new EfCliectDbAccount().Get(EF, -1, strName);
                 DateTime time = GetCurTime();
+                if (account == null)
+                {
+                    Debug.WriteLine("写入Tick出错");
+                    return;
+                }
                 account.Ticks = time.Ticks;
                 if (new EfCliectDbAccount().Edit(EF, account)<=0)
                    Debug.WriteLine("写入Tick出错");
@@ -231,7 +236,7 @@ namespace JDCollectBBL
             try
             {
                 Account account = new EfCliectDbAccount().Get(EF,-1,strName);
-                if (account.stop == true)
+                if (account?.stop == true)
                 {
                     LoginUser.mLoginUser = account;
                     return true;
