@@ -12,7 +12,7 @@ namespace JDCollectBBL
         #region 解密信息
         public static string GetConn()
         {
-            JDCollectModel.JDDataEntities EF = new JDCollectModel.JDDataEntities();
+            using JDCollectModel.JDDataEntities EF = new JDCollectModel.JDDataEntities();
             string conn = EF.Database.Connection.ConnectionString;
             string source = Findstr(conn, "source=.*?;", "source=", ";");
             string catalog = Findstr(conn, "catalog=.*?;", "catalog=", ";");
@@ -65,15 +65,15 @@ namespace JDCollectBBL
         }
         private static string DESDecrypt(string strSource, byte[] key)
         {
-            SymmetricAlgorithm algorithm = Rijndael.Create();
+            using SymmetricAlgorithm algorithm = Rijndael.Create();
             algorithm.Key = key;
             algorithm.Mode = CipherMode.ECB;
             algorithm.Padding = PaddingMode.Zeros;
-            ICryptoTransform trans = algorithm.CreateDecryptor();
+            using ICryptoTransform trans = algorithm.CreateDecryptor();
             byte[] arrBytes = Convert.FromBase64String(strSource);
-            MemoryStream ms = new MemoryStream(arrBytes);
-            CryptoStream cs = new CryptoStream(ms, trans, CryptoStreamMode.Read);
-            StreamReader sr = new StreamReader(cs, Encoding.Unicode);
+            using MemoryStream ms = new MemoryStream(arrBytes);
+            using CryptoStream cs = new CryptoStream(ms, trans, CryptoStreamMode.Read);
+            using StreamReader sr = new StreamReader(cs, Encoding.Unicode);
             return sr.ReadToEnd();
         }
         #endregion
