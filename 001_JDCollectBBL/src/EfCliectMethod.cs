@@ -142,9 +142,8 @@ namespace JDCollectBBL
 
         public string GetCard()
         {
-            string strData = string.Empty;
             StringBuilder strCards=new StringBuilder ();
-            List<Card> lstCards = new List<Card>();
+            List<Card> lstCards;
             try
             {
                 lstCards = new EfCliectDbCard().GetByCondition(EF, p => p.id > 0, 1000);
@@ -155,11 +154,9 @@ namespace JDCollectBBL
             }
             for (int i = 0; i < lstCards.Count; i++)
             {
-                string ss = string.Format("{0}:{1} ",lstCards[i].cardtype, lstCards[i].price);
-                strCards.Append(ss);
+                strCards.Append(string.Format("{0}:{1} ",lstCards[i].cardtype, lstCards[i].price));
             }
-            strData = strCards.ToString();
-            return strData;
+            return strCards.ToString();
         }
 
         public string GetMsg()
