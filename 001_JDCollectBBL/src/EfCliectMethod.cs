@@ -54,11 +54,11 @@ namespace JDCollectBBL
                             account.state = "在线";
                             account.GUID = LoginUser.Guid =Guid.NewGuid().ToString();
                             account.Ticks = time.Ticks;
-                            string snIP;//切换IP
-                            string snIPaddress;//切换地址
-                            LoginUser.GetIP(out snIP, out snIPaddress);//获取当前ip,和ip地址
-                            account.ip = snIP;
-                            account.address = snIPaddress;
+                            string strIP;//当前IP
+                            string strAddress;//IP所在地址
+                            LoginUser.GetIP(out strIP, out strAddress);//获取当前ip,和ip地址
+                            account.ip = strIP;
+                            account.address = strAddress;
                             new EfCliectDbAccount().Edit(EF, account);
                             LoginUser.mLoginUser = account;
                             return true;
